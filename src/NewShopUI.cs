@@ -214,6 +214,7 @@ public class NewShopUI : MonoBehaviour
                         DiamondManager.Instance.SubDiamond(ballCnt);           //钻石账户减去此次购买的钻石
 
                         StoreManager.Instance.BuyBall(ballInfo.id);            //记录已购买
+                        DailyTaskManager.Instance.RefreshDailyData(Daily_Value_Index.DAILY_IDX_USEDIAMONDS, 1);
                         unlockImg.gameObject.SetActive(true);
                         lockedImg.gameObject.SetActive(false);
                         StoreManager.Instance.SetUsedBall(ballInfo.id);        //设为当前选中

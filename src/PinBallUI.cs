@@ -42,5 +42,7 @@ public class PinBallUI : MonoBehaviour
 
     public void OnFreeBtnClick()
     {
+        UIManager.Instance.PlayBtnClickSound();
+        SDKManager.Instance.U2M_ShowAdReward(SDKManager.ADDPINBALL);
     }
 }

@@ -18,6 +18,8 @@ public class SDKManager : MonoBehaviour
     public const string ADDBALL = "ADDBALL";
     public const string CLEARLINE="CLEARLINE";
 
+    public const string VALID_DIAMOND = "valid_diamond_save_key";
+
 	public const int HASAD = 0;
     public const int NOAD = 1;
     private int isNoAD;
@@ -133,6 +135,23 @@ public class SDKManager : MonoBehaviour
         return isNoAD == NOAD;
     }
 
+    /// <summary>
+    /// 读取存档的道具数值
+    /// </summary>
+    public int U2M_GetItemValue(string key)
+    {
+        return PlayerPrefs.GetInt(key, 0);
+    }
+
+    /// <summary>
+    /// 存档道具数值
+    /// </summary>
+    public void U2M_ResetItemValue(string key, int value)
+    {
+        PlayerPrefs.SetInt(key, value);
+        PlayerPrefs.Save();
+    }
+
 
 
     /// <summary>
@@ -193,6 +212,9 @@ public class SDKManager : MonoBehaviour
 
     public void U2M_ShowAdReward(string mode, bool isNeedInstall = false)
     {
+        AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+        currentActivity.Call("showAdReward", mode, isNeedInstall);
     }
 
     /// <summary>

@@ -73,6 +73,7 @@ public class ShopUI : MonoBehaviour {
 					if (DiamondManager.Instance.DiamondAmont >= needDiamond) {
 						DiamondManager.Instance.SubDiamond (needDiamond);
 						StoreManager.Instance.BuyBall (ballInfo.id);
+						DailyTaskManager.Instance.RefreshDailyData(Daily_Value_Index.DAILY_IDX_USEDIAMONDS, 1);
 						// A bought ball is unlocked and selected in the same click, so the
 						// highlight moves to it at once.
 						unlockImg.gameObject.SetActive (true);

@@ -123,7 +123,7 @@ public class UIManager : MonoBehaviour {
 	/// it was.
 	/// </summary>
 	public void OnGameStateChanged (Game_State oldState, Game_State newState) {
-		if (oldState == Game_State.GAME_ST_INIT && newState == Game_State.GAME_ST_PLAYING) {
+		if (oldState == Game_State.GAME_ST_READY && newState == Game_State.GAME_ST_PLAYING) {
 			startUI.SetActive (false);
 			gameUI.SetActive (true);
 		} else if (oldState == Game_State.GAME_ST_PLAYING && newState == Game_State.GAME_ST_PAUSE) {
@@ -133,19 +133,19 @@ public class UIManager : MonoBehaviour {
 		} else if (oldState == Game_State.GAME_ST_PLAYING && newState == Game_State.GAME_ST_OVER) {
 			overUI.SetActive (true);
 			gameUI.SetActive (false);
-		} else if (oldState == Game_State.GAME_ST_OVER && newState == Game_State.GAME_ST_INIT) {
+		} else if (oldState == Game_State.GAME_ST_OVER && newState == Game_State.GAME_ST_READY) {
 			startUI.SetActive (true);
 			overUI.SetActive (false);
-		} else if (oldState == Game_State.GAME_ST_INIT && newState == Game_State.GAME_ST_PINBALL) {
+		} else if (oldState == Game_State.GAME_ST_READY && newState == Game_State.GAME_ST_PINBALL) {
 			pinBallUI.SetActive (true);
 			startUI.SetActive (false);
-		} else if (oldState == Game_State.GAME_ST_PINBALL && newState == Game_State.GAME_ST_INIT) {
+		} else if (oldState == Game_State.GAME_ST_PINBALL && newState == Game_State.GAME_ST_READY) {
 			startUI.SetActive (true);
 			pinBallUI.SetActive (false);
 		} else if (oldState == Game_State.GAME_ST_PAUSE && newState == Game_State.GAME_ST_PLAYING) {
 			gameUI.SetActive (true);
 			pauseUI.SetActive (false);
-		} else if (oldState == Game_State.GAME_ST_PAUSE && newState == Game_State.GAME_ST_INIT) {
+		} else if (oldState == Game_State.GAME_ST_PAUSE && newState == Game_State.GAME_ST_READY) {
 			startUI.SetActive (true);
 			gameUI.SetActive (false);
 			pauseUI.SetActive (false);
@@ -191,9 +191,11 @@ public class UIManager : MonoBehaviour {
 	}
 
 	public void ShowWaitUI () {
+		waitUI.SetActive (true);
 	}
 
 	public void HideWaitUI () {
+		waitUI.SetActive (false);
 	}
 
 	public void UpdatePinBallUI () {
