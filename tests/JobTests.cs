@@ -187,6 +187,7 @@ public class JobTests
         string offer = game.Show();
         Assert.Contains("ReliveByAdsBtn [button]", offer);
         Assert.DoesNotContain("ReliveByDiamondBtn", offer);
+        Assert.Contains("ReliveByAdsBtn [button] scale (1.0", game.Run("wait 0.6", "show"));
         Assert.Contains("android showAdReward RELIVE", game.Run("click ReliveUI OnReliveByAdsBtnClick"));
         string resumed = game.Show();
         Assert.Contains("state GAME_ST_PLAYING  diamonds 150  score 30", resumed);
