@@ -111,8 +111,8 @@ public class NewShopUI : MonoBehaviour
             if (StoreManager.Instance.UsedBallId == ballInfo.id)
             {
                 selectImg.gameObject.SetActive(true);
-                // If no listed ball matches UsedBallId, selectBox stays null and the first
-                // owned-ball click throws on selectBox.SetActive.
+                // If no listed ball matches UsedBallId, selectBox stays null until a click
+                // selects a ball.
                 selectBox = selectImg.gameObject;
             }
             else
@@ -131,7 +131,7 @@ public class NewShopUI : MonoBehaviour
                         {
                             UIManager.Instance.PlaySelectBallSound();
                             StoreManager.Instance.SetUsedBall(ballInfo.id);
-                            selectBox.SetActive(false);
+                            if (selectBox) selectBox.SetActive(false);
                             selectBox = newBallObj.transform.Find("BallSelectImg").gameObject;
                             selectBox.SetActive(true);
                         }
@@ -196,7 +196,7 @@ public class NewShopUI : MonoBehaviour
                     {
                         UIManager.Instance.PlaySelectBallSound();
                         StoreManager.Instance.SetUsedBall(ballInfo.id);
-                        selectBox.SetActive(false);
+                        if (selectBox) selectBox.SetActive(false);
                         selectBox = newBallObj.transform.Find("BallSelectImg").gameObject;
                         selectBox.SetActive(true);
                     }
@@ -218,7 +218,7 @@ public class NewShopUI : MonoBehaviour
                         unlockImg.gameObject.SetActive(true);
                         lockedImg.gameObject.SetActive(false);
                         StoreManager.Instance.SetUsedBall(ballInfo.id);        //设为当前选中
-                        selectBox.SetActive(false);
+                        if (selectBox) selectBox.SetActive(false);
                         selectBox = newBallObj.transform.Find("BallSelectImg").gameObject;
                         selectBox.SetActive(true);
                     }

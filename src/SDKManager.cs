@@ -203,7 +203,7 @@ public class SDKManager : MonoBehaviour
             return;
 	    if(rate!=100)
 	    {
-		    int random = Math.Random(1, 100);
+		    int random = UnityEngine.Random.Range(1, 101);
 		    if(random>rate)
 			    return;
 	    }

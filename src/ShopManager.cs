@@ -267,7 +267,7 @@ public class ShopManager : MonoBehaviour {
     {
         int count = ballIdList.Count;
         // When the index is not below count, as with an empty list, the ball id stays 1002.
-        var index = Math.Random(0, count - 1);
+        var index = Random.Range(0, count);
         var ballId = 1002;
         if (index < count) ballId = ballIdList[index];
         return GetBallSpriteById(ballId);

@@ -50,8 +50,8 @@ public class ShopUI : MonoBehaviour {
 
 			if (StoreManager.Instance.UsedBallId == ballInfo.id) {
 				selectImg.gameObject.SetActive (true);
-				// Keeps the highlight of the ball in use; clicks rely on this being set, so one
-				// ball id must match UsedBallId.
+				// Keeps the highlight of the ball in use; it stays null while the ball in use is
+				// not listed here.
 				selectBox = selectImg.gameObject;
 			} else {
 				selectImg.gameObject.SetActive (false);
@@ -63,7 +63,7 @@ public class ShopUI : MonoBehaviour {
 				UIManager.Instance.PlaySelectBallSound ();
 				if (StoreManager.Instance.IsOwnerBall (ballInfo.id)) {
 					StoreManager.Instance.SetUsedBall (ballInfo.id);
-					selectBox.SetActive (false);
+					if (selectBox) selectBox.SetActive (false);
 					selectBox = newBallObj.transform.Find ("BallSelectImg").gameObject;
 					selectBox.SetActive (true);
 				} else {
@@ -79,7 +79,7 @@ public class ShopUI : MonoBehaviour {
 						unlockImg.gameObject.SetActive (true);
 						lockedImg.gameObject.SetActive (false);
 						StoreManager.Instance.SetUsedBall(ballInfo.id);
-						selectBox.SetActive(false);
+						if (selectBox) selectBox.SetActive(false);
 						selectBox = newBallObj.transform.Find ("BallSelectImg").gameObject;
 						selectBox.SetActive (true);
 					} else {

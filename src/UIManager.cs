@@ -207,6 +207,7 @@ public class UIManager : MonoBehaviour {
 
 	public void ShowTipUI (string str) {
 		tipString = str;
+		tipUI.SetActive (false);
 		tipUI.SetActive (true);
 	}
 

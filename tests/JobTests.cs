@@ -272,6 +272,12 @@ public class JobTests
         Assert.Contains("InitBall4", full);
         game.Run("click NewShopUI OnBackBtnClick");
         Assert.Equal(new[] { "StartUI" }, Game.Screens(game.Show()));
+
+        // The ball in use is one the shop does not list: selecting another still works.
+        Game unlisted = Game.Start("used_ball_save_key=1004");
+        unlisted.Run("click StartUI OnShopBtnClick");
+        Assert.Contains("sound select_ball", unlisted.Run("tap NewShopUI/Grid/2"));
+        Assert.Contains("BallUnlockImg <ball1001>\n      BallSelectImg", unlisted.Show());
     }
 
     [Fact]
@@ -289,6 +295,11 @@ public class JobTests
         Assert.Contains("diamonds 40", game.Show());
         game.Run("click MarketUI OnClosedBtnClick");
         Assert.Equal(new[] { "StartUI", "TipUI" }, Game.Screens(game.Show()));
+
+        // The ball in use is a money ball, which the market does not list.
+        Game moneyBall = Game.Start("owner_balls_save_key=1001,2001", "used_ball_save_key=2001");
+        moneyBall.Run("send UIManager ShowMarketUI", "tap MarketUI/Grid/0");
+        Assert.Contains("BallUnlockImg <ball1001>\n      BallSelectImg", moneyBall.Show());
     }
 
     [Fact]
