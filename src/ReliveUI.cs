@@ -75,7 +75,7 @@ public class ReliveUI : MonoBehaviour {
     {
         UIManager.Instance.PlayBtnClickSound();
         //播放广告
-        SDKManager.Instance.U2M_ShowAdReward("RELIVE");
+        SDKManager.Instance.U2M_ShowAdReward(SDKManager.RELIVE);
     }
 
 	public void OnReliveByDiamondBtnClick()

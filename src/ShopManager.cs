@@ -254,7 +254,7 @@ public class ShopManager : MonoBehaviour {
                 money = 4000;
                 break;
             case 5:
-                money = 00;
+                money = 0;
                 break;
             default:
                 money = 0;

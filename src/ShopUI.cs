@@ -118,7 +118,7 @@ public class ShopUI : MonoBehaviour {
 	{
 		UIManager.Instance.PlayBtnClickSound();
         //播放广告
-        SDKManager.Instance.U2M_ShowAdReward("ADDGOLD");
+        SDKManager.Instance.U2M_ShowAdReward(SDKManager.ADDGOLD);
 
     }
 

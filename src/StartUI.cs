@@ -119,15 +119,15 @@ public class StartUI : MonoBehaviour {
 
     public void OnMusicOnBtnClick(){
         UIManager.Instance.PlayBtnClickSound();
-        // The "on" button turns sound off (state 0 goes to the off button), so the button shown
+        // The "on" button turns sound off (OFF goes to the off button), so the button shown
         // reflects the current state.
-        SoundManager.Instance.ChangeSoundState(1);
+        SoundManager.Instance.ChangeSoundState((int)Sound_States.ON);
         
     }
 
     public void OnMusicOffBtnClick(){
         UIManager.Instance.PlayBtnClickSound();
-        SoundManager.Instance.ChangeSoundState(0);
+        SoundManager.Instance.ChangeSoundState((int)Sound_States.OFF);
 
     }
 
@@ -139,15 +139,15 @@ public class StartUI : MonoBehaviour {
 
     public void OnVibratorOnBtnClick(){
         UIManager.Instance.PlayBtnClickSound();
-        // State 1 is passed from the on-button and 0 from the off-button, mirroring the sound
+        // ON is passed from the on-button and OFF from the off-button, mirroring the sound
         // switches.
-        SoundManager.Instance.ChangeVibratorState(1);
+        SoundManager.Instance.ChangeVibratorState((int)Sound_States.ON);
       
     }
 
     public void OnVibratorOffBtnClick(){
         UIManager.Instance.PlayBtnClickSound();
-        SoundManager.Instance.ChangeVibratorState(0);
+        SoundManager.Instance.ChangeVibratorState((int)Sound_States.OFF);
         
     }
 	public void OnRestoreBtnClick()
