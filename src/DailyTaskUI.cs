@@ -38,7 +38,6 @@ public class DailyTaskUI : MonoBehaviour
         // Content height is task count times (cell height + spacing). For example, 5 tasks with a
         // 100 cell and 10 spacing give 550. Width is kept.
         float cellSizeY = grid.cellSize.y + grid.spacing.y;
-        int row = grid.constraintCount;
         float height = list.Count * cellSizeY;
         scrollGrid.GetComponent<RectTransform>().sizeDelta = new Vector2(scrollGrid.GetComponent<RectTransform>().sizeDelta.x, height);
         for (int i = 0; i < list.Count; i++)
@@ -68,8 +67,8 @@ public class DailyTaskUI : MonoBehaviour
             }
             else
             {
-                node.getBtn.gameObject.gameObject.SetActive(true);
-                node.gotImg.gameObject.SetActive(false);
+                node.getBtn.gameObject.SetActive(true);
+                node.gotImg.SetActive(false);
                 // The claim button is shown for every unrewarded task but is clickable only when
                 // the task is complete.
                 if (task.taskState != Task_State.TASK_ST_COMPLETE)

@@ -189,8 +189,7 @@ public class SDKManager : MonoBehaviour
 
     public bool U2M_IsInstallRewardMode()
     {
-        bool isInstall = false;
-        return isInstall;
+        return false;
     }
 
     /// <summary>
@@ -298,8 +297,7 @@ public class SDKManager : MonoBehaviour
     /// </summary>
     public void U2M_GetDuGameCount()
     {
-        int count = 0;
-        count = 1;
+        int count = 1;
         if(count>0)
         {
             IsHasMoreGame = true;
@@ -396,8 +394,7 @@ public class SDKManager : MonoBehaviour
     {
         if(UIManager.Instance)
         {
-            bool isg = isExit.Equals("true");
-            UIManager.Instance.ShowGiftUI(isg);
+            UIManager.Instance.ShowGiftUI(isExit.Equals("true"));
         }
         
     }
