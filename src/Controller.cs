@@ -306,9 +306,9 @@ public class Controller : MonoBehaviour
         // Height is twice the orthographic size and width follows the screen aspect, e.g. size 640
         // on 1080x1920 gives 1280 by 720, so max is (360, 640).
         float screenRatio = Screen.width / (float)Screen.height;
-        float targetRatio = Camera.main.orthographicSize * 2;
+        float height = Camera.main.orthographicSize * 2;
         // Centred on the world origin, not on the camera's position.
-        Bounds bounds = new Bounds(new Vector3(0.0f, 0.0f, 0.0f), new Vector3(targetRatio * screenRatio, targetRatio, 0.0f));
+        Bounds bounds = new Bounds(new Vector3(0.0f, 0.0f, 0.0f), new Vector3(height * screenRatio, height, 0.0f));
         return bounds;
     }
 

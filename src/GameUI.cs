@@ -107,17 +107,17 @@ public class GameUI : MonoBehaviour
             return;
         }
         UIManager.Instance.PlayBtnClickSound();
-        int num = 5;
+        int needDiamond = 5;
         // Costs 5 gems; the balance is checked before anything changes, so a short balance only
         // shows the tip.
-        if (DiamondManager.Instance.DiamondAmont < num)
+        if (DiamondManager.Instance.DiamondAmont < needDiamond)
         {
             UIManager.Instance.ShowTipUI(MultiLaguageString.tip_lack_of_diamonds);
             return;
         }
 
         ShapeManager.Instance.ChangeTimeScale(1.6f);
-        DiamondManager.Instance.SubDiamond(num);
+        DiamondManager.Instance.SubDiamond(needDiamond);
         if(speedUpBtn)
         {
             if(speedButton)
@@ -136,14 +136,14 @@ public class GameUI : MonoBehaviour
     {
         UIManager.Instance.PlayBtnClickSound();
         // Costs 50 gems, spent before the line is cleared.
-        int num = 50;
-        if (DiamondManager.Instance.DiamondAmont < num)
+        int needDiamond = 50;
+        if (DiamondManager.Instance.DiamondAmont < needDiamond)
         {
             UIManager.Instance.ShowTipUI(MultiLaguageString.tip_lack_of_diamonds);
             return;
         }
 
-        DiamondManager.Instance.SubDiamond(num);
+        DiamondManager.Instance.SubDiamond(needDiamond);
         ShapeManager.Instance.DestroyLineShape();
 
         DailyTaskManager.Instance.RefreshDailyData(Daily_Value_Index.DAILY_IDX_USEBOMB, 1);

@@ -40,11 +40,11 @@ public class GuardUI : MonoBehaviour
     {
         UIManager.Instance.PlayBtnClickSound();
 
-        int num = 50;
+        int needDiamond = 50;
         // With fewer than 50 gems nothing is spent and the prompt just closes, with no tip.
-        if (DiamondManager.Instance.DiamondAmont >= num)
+        if (DiamondManager.Instance.DiamondAmont >= needDiamond)
         {
-            DiamondManager.Instance.SubDiamond(num);
+            DiamondManager.Instance.SubDiamond(needDiamond);
 
             ShapeManager.Instance.DestroyLineShape();
         }
@@ -58,14 +58,14 @@ public class GuardUI : MonoBehaviour
         UIManager.Instance.PlayBtnClickSound();
         // The prompt closes before the gem check, so it closes even when the tip is shown.
         UIManager.Instance.HideGuardUI();
-        int num = 5;
-        if (DiamondManager.Instance.DiamondAmont < num)
+        int needDiamond = 5;
+        if (DiamondManager.Instance.DiamondAmont < needDiamond)
         {
             UIManager.Instance.ShowTipUI(MultiLaguageString.tip_lack_of_diamonds);
             return;
         }
 
-        DiamondManager.Instance.SubDiamond(num);
+        DiamondManager.Instance.SubDiamond(needDiamond);
         ShapeManager.Instance.ChangeTimeScale(1.6f);
 
         UIManager.Instance.GameUIUpdateSpeedBtn();

@@ -63,13 +63,13 @@ public class NewShopUI : MonoBehaviour
         }
 
 
-        GridLayoutGroup gGrid = scrollGrid.GetComponent<GridLayoutGroup>();
-        float height = gGrid.cellSize.y + gGrid.spacing.y;
-        int cCount = gGrid.constraintCount;
-        int noBuyBallCount = ShopManager.Instance.useMoneyBalls.Length + ShopManager.Instance.useDiamondBalls.Length;
+        GridLayoutGroup grid = scrollGrid.GetComponent<GridLayoutGroup>();
+        float height = grid.cellSize.y + grid.spacing.y;
+        int columnCount = grid.constraintCount;
+        int ballCount = ShopManager.Instance.useMoneyBalls.Length + ShopManager.Instance.useDiamondBalls.Length;
         // Rows are the ceiling of the ball count over the columns. For example, 7 balls in 3
         // columns gives 3 rows. With 6 balls it gives exactly 2.
-        int rows = noBuyBallCount % cCount == 0 ? noBuyBallCount / cCount : noBuyBallCount / cCount + 1;
+        int rows = ballCount % columnCount == 0 ? ballCount / columnCount : ballCount / columnCount + 1;
         float newHeight = rows * height;
         // Only the height changes, so the scroll view covers all rows. The width stays as laid
         // out.
@@ -90,11 +90,11 @@ public class NewShopUI : MonoBehaviour
 
             // These child names must match the prefab. Find returns null and the next lines throw
             // if one is renamed.
-            Transform descirbleImg = newBallObj.transform.Find("DescribleImg");
+            Transform describleImg = newBallObj.transform.Find("DescribleImg");
             Transform unlockImg = newBallObj.transform.Find("BallUnlockImg");
             Transform lockedImg = newBallObj.transform.Find("BallLockedImg");
             Transform selectImg = newBallObj.transform.Find("BallSelectImg");
-            descirbleImg.GetComponent<Image>().sprite = ballInfo.describleSprite;
+            describleImg.GetComponent<Image>().sprite = ballInfo.describleSprite;
             unlockImg.GetComponent<Image>().sprite = ballInfo.unlockedSprite;
             lockedImg.GetComponent<Image>().sprite = ballInfo.lockedSprite;
 
@@ -206,12 +206,12 @@ public class NewShopUI : MonoBehaviour
                     UIManager.Instance.PlayBtnClickSound();
                     // The diamond price is stored as a float and cast, so any fraction is dropped.
                     // For example, 99.9 costs 99.
-                    int ballCnt = (int)ballInfo.price;
-                    if (DiamondManager.Instance.DiamondAmont >= ballCnt)          //钻石足够
+                    int needDiamond = (int)ballInfo.price;
+                    if (DiamondManager.Instance.DiamondAmont >= needDiamond)          //钻石足够
                     {
                         // Diamonds are taken before BuyBall records ownership. If BuyBall fails,
                         // the diamonds are already spent.
-                        DiamondManager.Instance.SubDiamond(ballCnt);           //钻石账户减去此次购买的钻石
+                        DiamondManager.Instance.SubDiamond(needDiamond);           //钻石账户减去此次购买的钻石
 
                         StoreManager.Instance.BuyBall(ballInfo.id);            //记录已购买
                         DailyTaskManager.Instance.RefreshDailyData(Daily_Value_Index.DAILY_IDX_USEDIAMONDS, 1);

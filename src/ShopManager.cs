@@ -236,31 +236,31 @@ public class ShopManager : MonoBehaviour {
 
     public int GetBuyInitBallPrice()
     {
-        int money = 0;
+        int price = 0;
         // The price doubles per owned count: 1→500, 2→1000, 3→2000, 4→4000. Zero, five and any
         // other count give 0.
         switch (StoreManager.Instance.OwnInitBallCounter)
         {
             case 1:
-                money = 500;
+                price = 500;
                 break;
             case 2:
-                money = 1000;
+                price = 1000;
                 break;
             case 3:
-                money = 2000;
+                price = 2000;
                 break;
             case 4:
-                money = 4000;
+                price = 4000;
                 break;
             case 5:
-                money = 0;
+                price = 0;
                 break;
             default:
-                money = 0;
+                price = 0;
                 break;
         }
-        return money;
+        return price;
     }
 
     public Sprite GetRandomBallSprite()

@@ -21,9 +21,9 @@ public class ShopUI : MonoBehaviour {
 		// Each row costs one cell height plus spacing; the last row has no trailing spacing, hence
 		// the subtraction below.
 		float rowHeight = gridLayout.cellSize.y + gridLayout.spacing.y;
-		int rowCount = gridLayout.constraintCount;
+		int columnCount = gridLayout.constraintCount;
 		// Ceiling division; e.g. 7 balls with 3 per row gives 3 rows.
-		int rowNum = ShopManager.Instance.useDiamondBalls.Length % rowCount == 0 ? ShopManager.Instance.useDiamondBalls.Length / rowCount : ShopManager.Instance.useDiamondBalls.Length / rowCount + 1;
+		int rowNum = ShopManager.Instance.useDiamondBalls.Length % columnCount == 0 ? ShopManager.Instance.useDiamondBalls.Length / columnCount : ShopManager.Instance.useDiamondBalls.Length / columnCount + 1;
 		// With 3 rows, cell height 100 and spacing 10, h = 3 * 110 - 10 = 320.
 		float h = rowNum * rowHeight - gridLayout.spacing.y;
 		scrollGrid.GetComponent<RectTransform> ().sizeDelta = new Vector2 (scrollGrid.GetComponent<RectTransform> ().sizeDelta.x, h);
